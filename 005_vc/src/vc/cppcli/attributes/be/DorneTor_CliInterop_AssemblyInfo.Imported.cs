@@ -1,0 +1,18 @@
+using System;
+using vc.cppcli.attributes.be;
+
+namespace vc.cppcli.attributes.be
+{
+	/// <summary>
+	/// AllowMultiple lets one assembly carry several instances, one per inline namespace; the
+	/// constructor stores nothing.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Assembly,AllowMultiple = true)]
+	internal class CppInlineNamespaceAttribute
+		: Attribute
+	{
+		public CppInlineNamespaceAttribute (string A_0)
+		{
+		}
+	}
+}

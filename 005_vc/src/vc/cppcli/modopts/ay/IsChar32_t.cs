@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+
+namespace vc.cppcli.modopts.ay;
+
+/// <summary>
+/// Empty marker type with no members or state of its own.
+/// </summary>
+internal class IsChar32_t
+{
+}

@@ -1,0 +1,31 @@
+namespace Welvidex.Protection.Managed;
+
+public class CloudFloatingLicenseDataCs : CryptlexLicenseDataCs
+{
+	public bool enabled;
+
+	public bool active;
+
+	public bool fetched;
+
+	public CloudFloatingLicenseDataCs()
+	{
+		bool flag = false;
+		try
+		{
+			enabled = true;
+			active = false;
+			fetched = true;
+			flag = true;
+		}
+		finally
+		{
+			// If construction fails part way, the base data is disposed so the half-built object
+			// holds nothing.
+			if (!flag)
+			{
+				base.Dispose(true);
+			}
+		}
+	}
+}
