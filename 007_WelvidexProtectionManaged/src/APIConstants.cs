@@ -60,5 +60,6 @@ namespace Welvidex.Protection.Managed
 		OnlineProductsXmlDownloaded,
 		UsingTestProductsXml,
 		SkippedDownloadingProductsXML,
+		WEB_INFORMATIONS_CHECKED,
 	}
 }

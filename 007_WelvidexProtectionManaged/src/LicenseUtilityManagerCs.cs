@@ -17,7 +17,7 @@ namespace Welvidex.Protection.Managed
         public abstract void SetLanguage(int languageId);
         public abstract string GetPrompt(int promptId, string fallback);
         [return: MarshalAs(UnmanagedType.U1)]
-        public abstract bool CheckKey(string key, [MarshalAs(UnmanagedType.U1)]bool allowNamedAccount);
+        public abstract bool CheckKey(string key, [MarshalAs(UnmanagedType.U1)]bool allowNamedAccount = false);
         [return: MarshalAs(UnmanagedType.U1)]
         public abstract bool RegisterFloatingServer(string serverName, string port, [MarshalAs(UnmanagedType.U1)]bool overwrite);
         [return: MarshalAs(UnmanagedType.U1)]
@@ -25,6 +25,15 @@ namespace Welvidex.Protection.Managed
 
         public LicenseUtilityManagerCs()
         {
+        }
+
+        /// <summary>
+        /// The key and serial number of the last activation attempt; false when none was made.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static bool GetLastActivationKeyAndSerial(ref string activationKey, ref string serialNumber)
+        {
+            return LicenseUtility.GetLastActivationKeyAndSerial(ref activationKey, ref serialNumber);
         }
 
         #region IDisposable Members

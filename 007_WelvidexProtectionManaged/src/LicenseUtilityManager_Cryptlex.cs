@@ -211,6 +211,118 @@ namespace Welvidex.Protection.Managed
             return LicenseUtility.CryptlexLicenseUtilityManager_GetCryptlexServerState(update);
         }
 
+        [return: MarshalAs(UnmanagedType.U1)]
+        public override bool ActivateOnline(string activationKey, string serialNumber, ref string errorMessage)
+        {
+            return LicenseUtility.ActivateOnline(activationKey, serialNumber, ref errorMessage);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public override bool ActivateOffline(string responseFilePath, ref string errorMessage)
+        {
+            return LicenseUtility.Request("Offline activation from " + responseFilePath, ref errorMessage);
+        }
+
+        /// <summary>
+        /// Fills message with the date before which the license cannot be returned when the
+        /// response is valid.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool ValidateOfflineResponse(string responseFilePath, ref string message)
+        {
+            return LicenseUtility.Request("Validation of the offline response " + responseFilePath, ref message);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Deactivate(string productId, ref string errorMessage)
+        {
+            return LicenseUtility.Request("Deactivation of product " + productId, ref errorMessage);
+        }
+
+        public void GenerateRequestFileForOfflineActivation(string activationKey, string serialNumber, string path)
+        {
+            string error = null;
+            LicenseUtility.SetLastActivationKeyAndSerial(activationKey, serialNumber);
+            LicenseUtility.GenerateRequestFile("OfflineActivationRequest", activationKey, serialNumber, null, path, ref error);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool GenerateRequestFileForOfflineDeactivation(string activationKey, string serialNumber, string path, string productId, ref string errorMessage)
+        {
+            return LicenseUtility.GenerateRequestFile("OfflineDeactivationRequest", activationKey, serialNumber, productId, path, ref errorMessage);
+        }
+
+        public override unsafe string GetPrompt(int promptId, string fallback)
+        {
+            CryptlexLicenseUtilityManager* nativeInstance = LicenseUtility.CryptlexLicenseUtilityManager_GetInstance();
+            return LicenseUtility.GetPrompt(nativeInstance->language, promptId, fallback);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public override bool CheckKey(string key, [MarshalAs(UnmanagedType.U1)] bool allowNamedAccount = false)
+        {
+            return LicenseUtility.CheckCryptlexKey(key);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public override bool RegisterFloatingServer(string serverName, string port, [MarshalAs(UnmanagedType.U1)] bool overwrite)
+        {
+            return LicenseUtility.RegisterFloatingServer("Cryptlex", serverName, port, overwrite);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public override bool UnregisterFloatingServer(string serverName, string port)
+        {
+            return LicenseUtility.UnregisterFloatingServer("Cryptlex", serverName, port);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Authenticate(string user, string password, ref string message)
+        {
+            return LicenseUtility.Authenticate(user, password, ref message);
+        }
+
+        public string GetAuthenticatedUserName()
+        {
+            return LicenseUtility.GetAuthenticatedUserName();
+        }
+
+        /// <summary>
+        /// No password is kept on this machine.
+        /// </summary>
+        public string GetPass()
+        {
+            return String.Empty;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool GetExistingUser(ref string user)
+        {
+            string existingUser = LicenseUtility.GetSetting("NamedUser");
+            if (existingUser == null)
+                return false;
+            user = existingUser;
+            return true;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool CleanupExistingAuthentication(ref string message)
+        {
+            return LicenseUtility.CleanupExistingAuthentication(ref message);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool ActivateNamedUserLicense(string productId, ref string message)
+        {
+            return LicenseUtility.Request("Activation of the named-user license " + productId, ref message);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool DeactivateNamedUserLicense(string productId, ref string message)
+        {
+            return LicenseUtility.Request("Deactivation of the named-user license " + productId, ref message);
+        }
+
         #region IDisposable Members
 
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
