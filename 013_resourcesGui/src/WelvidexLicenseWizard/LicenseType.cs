@@ -11,6 +11,7 @@ namespace resourcesGui.WelvidexLicenseWizard {
         Network = 1,
         Trial = 2,
         Evaluation = 3,
-        NamedUser = 4
+        NamedUser = 4,
+        NotSet = -1
     };
 }

@@ -494,7 +494,7 @@ namespace resourcesGui.WelvidexLicenseWizard
 
 		public string StrLicenseEndsSoon { get => currentlyUnderTrialOrEvaluation ? Translate(TranslatableStringIds.EvaluationEndsSoon, "Your evaluation license will end in <REMAINING_DAYS> days.") : Translate(TranslatableStringIds.LicenseEndsSoon, ""); }
 
-		public string StrLicenseExpired { get => Translate(currentlyUnderTrialOrEvaluation ? TranslatableStringIds.LicenseExpiredTrialOrEvaluation : TranslatableStringIds.LicenseExpiredCommercial, ""); }
+		public string StrLicenseExpired { get => Translate(currentlyUnderTrialOrEvaluation ? TranslatableStringIds.EvaluationExpired : TranslatableStringIds.LicenseExpired, ""); }
 
 		public string StrWelcome { get => Translate(TranslatableStringIds.Welcome, ""); }
 
