@@ -259,25 +259,25 @@ namespace LicenseUtility.GUI
             string sLicenseType;
             switch (licenseType)
             {
-                case Welvidex.Protection.Managed.LicenseModeCs.LICENSE_MODE_CS_DEMO:
+                case Welvidex.Protection.Managed.LicenseModeCs.Demo:
                     sLicenseType = translator.Translate(TranslatableStringIds.STR_DEMO, "Demo");
                     break;
-                case Welvidex.Protection.Managed.LicenseModeCs.LICENSE_MODE_CS_EVALUATION:
+                case Welvidex.Protection.Managed.LicenseModeCs.Eval:
                     sLicenseType = translator.Translate(TranslatableStringIds.STR_EVALUATION, "Evaluation");
                     break;
-                case Welvidex.Protection.Managed.LicenseModeCs.LICENSE_MODE_CS_EDUCATIONAL:
+                case Welvidex.Protection.Managed.LicenseModeCs.Education:
                     sLicenseType = translator.Translate(TranslatableStringIds.STR_EDUCATION, "Educational");
                     break;
-                case Welvidex.Protection.Managed.LicenseModeCs.LICENSE_MODE_CS_COMMERCIAL:
+                case Welvidex.Protection.Managed.LicenseModeCs.Commercial:
                     sLicenseType = translator.Translate(TranslatableStringIds.STR_COMMERCIAL, "Commercial");
                     break;
-                case Welvidex.Protection.Managed.LicenseModeCs.LICENSE_MODE_CS_RESELLER:
+                case Welvidex.Protection.Managed.LicenseModeCs.Reseller:
                     sLicenseType = translator.Translate(TranslatableStringIds.STR_RESELLER, "Reseller");
                     break;
-                case Welvidex.Protection.Managed.LicenseModeCs.LICENSE_MODE_CS_INTERNAL:
+                case Welvidex.Protection.Managed.LicenseModeCs.Internal:
                     sLicenseType = translator.Translate(TranslatableStringIds.STR_INTERNAL, "Internal");
                     break;
-                case Welvidex.Protection.Managed.LicenseModeCs.LICENSE_MODE_CS_HOME:
+                case Welvidex.Protection.Managed.LicenseModeCs.HomeUse:
                     sLicenseType = translator.Translate(TranslatableStringIds.STR_HOME_USE, "Home Use");
                     break;
                 // Modes without a mapping show a dash rather than a translated name.

@@ -202,9 +202,9 @@ namespace LicenseUtility
                 var licenseManagersWithAllActiveLicenses = new Dictionary<LicenseUtilityManagerCs, List<LicenseDataCs>>();
                 List<LicenseUtilityManagerCs> licenseManagers = GetLicenseManagers();
 
-                foreach (LicenseUtilityManagerCs licenseManager in licenseManagers)
+                foreach (LicenseUtilityManagerCs manager in licenseManagers)
                 {
-                    licenseManagersWithAllActiveLicenses[licenseManager] = licenseManager.GetAllActiveLicenses();
+                    licenseManagersWithAllActiveLicenses[manager] = manager.GetAllActiveLicenses();
                 }
 
                 int amountOfLicenses = licenseManagersWithAllActiveLicenses.Sum(x => x.Value.Count);

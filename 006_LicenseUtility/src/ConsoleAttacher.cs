@@ -24,7 +24,9 @@ namespace LicenseUtility
         {
             // The result is ignored; when there is no parent console, console output is simply
             // lost.
-            AttachConsole(ATTACH_PARENT_PROCESS);
+            // Only Windows has kernel32; elsewhere the process already writes to its console.
+            if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT)
+                AttachConsole(ATTACH_PARENT_PROCESS);
         }
     }
 }

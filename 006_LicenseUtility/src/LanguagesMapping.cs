@@ -16,38 +16,38 @@ namespace LicenseUtility
                         // "ENG" is the Windows three-letter name for US English, so other English
                         // cultures get the generic code.
                         if (CultureInfo.CurrentUICulture.ThreeLetterWindowsLanguageName == "ENG")
-                            return LanguageCode.GR_LAN_ENGLISH_USA;
-                        return LanguageCode.GR_LAN_ENGLISH;
+                            return LanguageCode.eUSEnglish;
+                        return LanguageCode.eEnglish;
                     }
                 case "fr":
                     {
                         // "FRC" marks Canadian French; every other French culture maps to generic
                         // French.
                         if (CultureInfo.CurrentUICulture.ThreeLetterWindowsLanguageName == "FRC")
-                            return LanguageCode.GR_LAN_FRENCH_CANADIAN;
+                            return LanguageCode.eUSFrench;
 
-                        return LanguageCode.GR_LAN_FRENCH;
+                        return LanguageCode.eFrancais;
                     }
                 case "ro":
-                    return LanguageCode.GR_LAN_ROMANIAN;
+                    return LanguageCode.eRomanian;
                 case "de":
-                    return LanguageCode.GR_LAN_GERMAN;
+                    return LanguageCode.eDeutsch;
                 case "it":
-                    return LanguageCode.GR_LAN_ITALIAN;
+                    return LanguageCode.eItalian;
                 case "pl":
-                    return LanguageCode.GR_LAN_POLISH;
+                    return LanguageCode.ePolish;
                 case "cs":
                 case "sk":
-                    return LanguageCode.GR_LAN_CZECH;
+                    return LanguageCode.eCesky;
                 case "ru":
-                    return LanguageCode.GR_LAN_RUSSIAN;
+                    return LanguageCode.eRussian;
                 case "es":
-                    return LanguageCode.GR_LAN_SPANISH;
+                    return LanguageCode.eSpanish;
                 case "pt":
-                    return LanguageCode.GR_LAN_PORTUGUESE;
+                    return LanguageCode.ePortuguese;
 
                 default:
-                    return LanguageCode.GR_LAN_ENGLISH;
+                    return LanguageCode.eEnglish;
             }
         }
     }

@@ -17,6 +17,14 @@ namespace LicenseUtility
                 return (int)errorCode;
             }
 
+            return ShowNavigatorWindow();
+        }
+
+        /// <summary>
+        /// Kept apart from Main so that the command line runs where WPF cannot load.
+        /// </summary>
+        private static int ShowNavigatorWindow()
+        {
             // First() requires a Cryptlex manager in the list; GetLicenseManagerServices always
             // adds one.
             var licenseManagers = GetLicenseManagerServices();

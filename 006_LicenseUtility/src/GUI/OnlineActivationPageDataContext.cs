@@ -125,7 +125,7 @@ namespace LicenseUtility.GUI
                     // Offline activation is offered only for Cryptlex keys when the server is
                     // reported down. Any other failure shows the error.
                     if (keyType == ActivationKeyType.CryptlexKey &&
-                        CryptlexLicenseUtilityManagerCs.GetCryptlexServerState(true) == CryptlexServerStateCs.ServerDown)
+                        CryptlexLicenseUtilityManagerCs.GetCryptlexServerState(true) == CryptlexServerStateCs.Unreachable)
                     {
                         if (MessageBox.Show(
                                 StrActivationFailed + Environment.NewLine + StrNetworkError + Environment.NewLine + StrWannaTryOffline,
