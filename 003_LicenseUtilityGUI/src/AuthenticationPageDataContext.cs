@@ -19,7 +19,7 @@ namespace LicenseUtility.GUI
 
         private CryptlexLicenseUtilityManagerCs licenseManager;
 
-        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrAuthentication, "Authentication");  
+        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Authentication, "Authentication");  
         public override bool IsFullBanner => true;
 
         public LoginDataContext Login => login;
@@ -33,20 +33,20 @@ namespace LicenseUtility.GUI
         /// <summary>
         /// Despite the names, StrServer and StrPort return the Email and Password labels.
         /// </summary>
-        public string StrServer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrEmail, "Email");
-        public string StrPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrPassword, "Password");
-        public string StrInvalidEmail => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrInvalidEmail, "Invalid email address");
-        public string StrInvalidPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrInvalidPassword, "Invalid password");
-        public string StrInvalidEmailAndPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrInvalidEmailAndPassword, "Invalid email address and password");
-        public string StrAuthentication => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrAuthentication, "Authentication");
-        public string StrSignedInSuccessfully => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrSignedInSuccessfully, "Signed in successfully!");
+        public string StrServer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Email, "Email");
+        public string StrPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Password, "Password");
+        public string StrInvalidEmail => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidEmail, "Invalid email address");
+        public string StrInvalidPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidPassword, "Invalid password");
+        public string StrInvalidEmailAndPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidEmailAndPassword, "Invalid email address and password");
+        public string StrAuthentication => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Authentication, "Authentication");
+        public string StrSignedInSuccessfully => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SignedInSuccessfully, "Signed in successfully!");
 
 
-        public string StrSignIn => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrSignIn, "Sign In");
-        public string StrEmail => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrEmail, "Email");
-        public string StrPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrPassword, "Password");
-        public string StrShowPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrShowPassword, "Show password");
-        public string StrHidePassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrHidePassword, "Hide password");
+        public string StrSignIn => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SignIn, "Sign In");
+        public string StrEmail => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Email, "Email");
+        public string StrPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Password, "Password");
+        public string StrShowPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ShowPassword, "Show password");
+        public string StrHidePassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.HidePassword, "Hide password");
 
 
         public ICommand AuthenticateCommand => authenticateCommand;
@@ -55,7 +55,7 @@ namespace LicenseUtility.GUI
         /// </summary>
         public ICommand CancelCommand => new MVVMCommand((parameter) => NavigatorDataContext.GoBack());
         public string AdvantageLink => "https://account.example";
-        public string StrForgotPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrForgotPassword, "Forgot your password?");
+        public string StrForgotPassword => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ForgotPassword, "Forgot your password?");
 
         public AuthenticationPageDataContext(NavigatorDataContext navigatorDataContext, UserControl parentControl)
             :base(navigatorDataContext, parentControl)

@@ -20,7 +20,7 @@ namespace LicenseUtility.GUI
 
 
         #region [ > Properties < ]
-        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrConnectToLicenseServer, "Connect to license server");  
+        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ConnectToLicenseServer, "Connect to license server");  
         public override bool IsFullBanner => true;
 
         public string Server
@@ -56,16 +56,16 @@ namespace LicenseUtility.GUI
             }
         }
 
-        public string StrServer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrServer, "Server");
-        public string StrPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrPort, "Port");
-        public string StrOverwrite => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrOverwrite, "Overwrite");
-        public string StrConnectionDone => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrConnectionDone, "Connected to license server!");
-        public string StrConnectionFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrConnectionFailed, "Connection failed!");
-        public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrResult, "Result");
-        public string StrInvalidIp => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrInvalidIp, "Invalid IP address");
-        public string StrInvalidPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrInvalidPortNumber, "Invalid Port number");
-        public string StrInvaliIpAndPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrInvalidIpAndPort, "Invalid IP address and Port number");
-        public string StrIpWarningTitle => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrWarning, "Warning");
+        public string StrServer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Server, "Server");
+        public string StrPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Port, "Port");
+        public string StrOverwrite => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Overwrite, "Overwrite");
+        public string StrConnectionDone => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ConnectionDone, "Connected to license server!");
+        public string StrConnectionFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ServerConnectionFailed, "Connection failed!");
+        public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Result, "Result");
+        public string StrInvalidIp => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidIp, "Invalid IP address");
+        public string StrInvalidPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidPort, "Invalid Port number");
+        public string StrInvaliIpAndPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidIpAndPort, "Invalid IP address and Port number");
+        public string StrIpWarningTitle => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Warning, "Warning");
         public ICommand ConnectCommand => connectCommand;
         public ICommand CancelCommand => new MVVMCommand((parameter) => NavigatorDataContext.GoBack());
 

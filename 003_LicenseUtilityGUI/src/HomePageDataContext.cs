@@ -12,7 +12,7 @@ namespace LicenseUtility.GUI
     /// </summary>
     public class HomePageDataContext : NavigatorPageDataContext
     {
-        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrHome, "Home");
+        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Home, "Home");
         public override bool IsFullBanner => true;
         public override bool CanGoBack => false;
 
@@ -107,23 +107,23 @@ namespace LicenseUtility.GUI
             }
         }
 
-        public string StrActivateALicense => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrActivateALicense, "ACTIVATE A LICENSE");
-        public string StrHaveALicense => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrHaveALicense, "Have a license key to activate?");
-        public string StrOnline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrOnline, "Online");
-        public string StrInternetRequired => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrInternetRequired, "(Internet access required)");
-        public string StrConnectToLicenceServer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrConnectToLicenceServer, "CONNECT TO A LICENSE SERVER");
-        public string StrWantToConnectToServer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrWantToConnectToServer, "Want to connect to a licence server?");
-        public string StrLocalNetworkAccess => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrLocalNetworkAccess, "Local Network Access");
-        public string StrHostNameRequired => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrHostNameRequired, "(Server host name required)");
+        public string StrActivateALicense => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActivateALicense, "ACTIVATE A LICENSE");
+        public string StrHaveALicense => NavigatorDataContext.Translator.Translate(TranslatableStringIds.HaveALicense, "Have a license key to activate?");
+        public string StrOnline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Online, "Online");
+        public string StrInternetRequired => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InternetRequired, "(Internet access required)");
+        public string StrConnectToLicenceServer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ConnectToServer, "CONNECT TO A LICENSE SERVER");
+        public string StrWantToConnectToServer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.WantToConnect, "Want to connect to a licence server?");
+        public string StrLocalNetworkAccess => NavigatorDataContext.Translator.Translate(TranslatableStringIds.LocalNetworkAccess, "Local Network Access");
+        public string StrHostNameRequired => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ServerNameRequired, "(Server host name required)");
         /// <summary>
         /// The property is named for deactivation but returns the Offline Licensing label.
         /// </summary>
-        public string StrDeactivateOnline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrOfflineLicensing, "Offline Licensing");
-        public string StrLicenseManager => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrLicenseManager, "License Manager");
-        public string StrUseOfflineLicensing => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrUseOfflineLicensing, "Use an offline license if connection to the internet is not available");
-        public string StrSignOut => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrSignOut, "Sign Out");
-        public string StrSignedOutSuccessfully => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrSignedOutSuccessfully, "Signed Out Successfully!");
-        public string StrSignOutFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrSignOutFailed, "Sign out failed!");
+        public string StrDeactivateOnline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineLicensing, "Offline Licensing");
+        public string StrLicenseManager => NavigatorDataContext.Translator.Translate(TranslatableStringIds.LicenseManager, "License Manager");
+        public string StrUseOfflineLicensing => NavigatorDataContext.Translator.Translate(TranslatableStringIds.UseOfflineLicense, "Use an offline license if connection to the internet is not available");
+        public string StrSignOut => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SignOut, "Sign Out");
+        public string StrSignedOutSuccessfully => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SignedOutSuccessfully, "Signed Out Successfully!");
+        public string StrSignOutFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SignOutFailed, "Sign out failed!");
         /// <summary>
         /// Follows the same condition as NamedUserCommand, so the label matches what a click will
         /// do.
@@ -134,11 +134,11 @@ namespace LicenseUtility.GUI
             {
                 if (!this.IsAuthenticated && !this.HasExistingUser)
                 {
-                    return NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrSignIn, "Sign In");
+                    return NavigatorDataContext.Translator.Translate(TranslatableStringIds.SignIn, "Sign In");
                 }
                 else
                 {
-                    return NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrSignOut, "Sign out");
+                    return NavigatorDataContext.Translator.Translate(TranslatableStringIds.SignOut, "Sign out");
                 }
             }
         }

@@ -197,7 +197,7 @@ namespace LicenseUtility.GUI
             // and a date.
             if (licenseData.IsCryptlex() && ldays == Welvidex.Protection.Managed.CryptlexLicenseUtilityManagerCs.GetLifetimeDaysLeft())
             {
-                daysLeft = expirationDate = translator.Translate(TranslatableStringIds.STR_EXPIRES_LIFETIME, "Lifetime");
+                daysLeft = expirationDate = translator.Translate(TranslatableStringIds.Lifetime, "Lifetime");
             }
             else
             {
@@ -260,25 +260,25 @@ namespace LicenseUtility.GUI
             switch (licenseType)
             {
                 case Welvidex.Protection.Managed.LicenseModeCs.Demo:
-                    sLicenseType = translator.Translate(TranslatableStringIds.STR_DEMO, "Demo");
+                    sLicenseType = translator.Translate(TranslatableStringIds.Demo, "Demo");
                     break;
                 case Welvidex.Protection.Managed.LicenseModeCs.Eval:
-                    sLicenseType = translator.Translate(TranslatableStringIds.STR_EVALUATION, "Evaluation");
+                    sLicenseType = translator.Translate(TranslatableStringIds.Evaluation, "Evaluation");
                     break;
                 case Welvidex.Protection.Managed.LicenseModeCs.Education:
-                    sLicenseType = translator.Translate(TranslatableStringIds.STR_EDUCATION, "Educational");
+                    sLicenseType = translator.Translate(TranslatableStringIds.Educational, "Educational");
                     break;
                 case Welvidex.Protection.Managed.LicenseModeCs.Commercial:
-                    sLicenseType = translator.Translate(TranslatableStringIds.STR_COMMERCIAL, "Commercial");
+                    sLicenseType = translator.Translate(TranslatableStringIds.Commercial, "Commercial");
                     break;
                 case Welvidex.Protection.Managed.LicenseModeCs.Reseller:
-                    sLicenseType = translator.Translate(TranslatableStringIds.STR_RESELLER, "Reseller");
+                    sLicenseType = translator.Translate(TranslatableStringIds.Reseller, "Reseller");
                     break;
                 case Welvidex.Protection.Managed.LicenseModeCs.Internal:
-                    sLicenseType = translator.Translate(TranslatableStringIds.STR_INTERNAL, "Internal");
+                    sLicenseType = translator.Translate(TranslatableStringIds.Internal, "Internal");
                     break;
                 case Welvidex.Protection.Managed.LicenseModeCs.HomeUse:
-                    sLicenseType = translator.Translate(TranslatableStringIds.STR_HOME_USE, "Home Use");
+                    sLicenseType = translator.Translate(TranslatableStringIds.HomeUse, "Home Use");
                     break;
                 // Modes without a mapping show a dash rather than a translated name.
                 default:

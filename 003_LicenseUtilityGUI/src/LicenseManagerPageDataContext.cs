@@ -21,7 +21,7 @@ namespace LicenseUtility.GUI
         /// <summary>
         /// Gets the title of the page
         /// </summary>
-        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LICENSE_MANAGER, "License Manager");
+        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.LicenseManager, "License Manager");
 
         /// <summary>
         /// Represents the full banner display
@@ -174,114 +174,114 @@ namespace LicenseUtility.GUI
         /// <summary>
         /// Gets the "'Online Activation" string
         /// </summary>
-        public string StrActivateOnline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_ONLINE_ACTIVATE, "Online Activation");
+        public string StrActivateOnline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OnlineActivation, "Online Activation");
 
 
         /// <summary>
         /// Gets the "Active Licenses" string
         /// </summary>
-        public string StrLicensesTitle => !NamedUserList ? NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LICENSE_LIST_TITLE, "Active Licenses")
-                                                         : NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LICENSE_LIST_TITLE_NAMED_USER, "Available Licenses");
+        public string StrLicensesTitle => !NamedUserList ? NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActiveLicenses, "Active Licenses")
+                                                         : NavigatorDataContext.Translator.Translate(TranslatableStringIds.AvailableLicenses, "Available Licenses");
 
         /// <summary>
         /// Gets the "Product Name" string
         /// </summary>
-        public string StrProductName => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LICENSE_LIST_COL_PRODUCT_NAME, "Product Name");
+        public string StrProductName => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ProductName, "Product Name");
 
         /// <summary>
         /// Gets the "Serial Number" string
         /// </summary>
-        public string StrSerialNumber => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LICENSE_LIST_COL_SERIAL_NR, "Serial Number");
+        public string StrSerialNumber => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SerialNumber, "Serial Number");
 
         /// <summary>
         /// Gets the "Activation Code" string
         /// </summary>
-        public string StrActivationKey => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LICENSE_LIST_COL_ACTIVATION_KEY, "Activation Code");
+        public string StrActivationKey => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActivationKey, "Activation Code");
 
         /// <summary>
         /// Gets the "Type" string
         /// </summary>
-        public string StrType => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LICENSE_LIST_COL_TYPE, "Type");
+        public string StrType => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Type, "Type");
 
         /// <summary>
         /// Gets the "Days Left" string
         /// </summary>
-        public string StrDaysLeft => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LICENSE_LIST_COL_DAYS_LEFT, "Days Left");
+        public string StrDaysLeft => NavigatorDataContext.Translator.Translate(TranslatableStringIds.DaysLeft, "Days Left");
 
         /// <summary>
         /// Gets the "Expiration Date" string
         /// </summary>
-        public string StrExpirationDate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_LOCK_EXPIRY_DATE, "Expiration Date");
+        public string StrExpirationDate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ExpirationDate, "Expiration Date");
 
         /// <summary>
         /// Gets the "Offline Activation" string
         /// </summary>
-        public string StrActivateOffline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_OFFLINE_ACTIVATE, "Offline Activation");
+        public string StrActivateOffline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineActivation, "Offline Activation");
 
         /// <summary>
         /// Gets the "Offline Deactivation" string
         /// </summary>
-        public string StrOfflineDeactivation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_OFFLINE_DEACTIVATE, "Offline Deactivation");
+        public string StrOfflineDeactivation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineDeactivation, "Offline Deactivation");
 
         /// <summary>
         /// Gets the "Return" string
         /// </summary>
-        public string StrReturn => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_OFFLINE_DEACTIVATE_RETURN, "Return");
+        public string StrReturn => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Return, "Return");
 
         /// <summary>
         /// Gets the "Online Deactivation" string
         /// </summary>
-        public string StrOnlineDeactivation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_ONLINE_DEACTIVATE, "Online Deactivation");
+        public string StrOnlineDeactivation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OnlineDeactivation, "Online Deactivation");
 
         /// <summary>
         /// Gets the "'Are you sure you want this license deactivated?'" string
         /// </summary>
-        public string StrLicenseDeactivationConfirmation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_DEACTIVATE_LIC_CONFIRMATION, "Are you sure you want this license deactivated?");
+        public string StrLicenseDeactivationConfirmation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.LicenseDeactivationConfirmation, "Are you sure you want this license deactivated?");
 
         /// <summary>
         /// Gets the "Activation failed!" string
         /// </summary>
-        public string StrActivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_ACTIVATION_FAILED, "Activation failed!");
+        public string StrActivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActivationFailed, "Activation failed!");
 
         /// <summary>
         /// Gets the "Deactivation failed!" string
         /// </summary>
-        public string StrDeactivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_DEACTIVATION_FAILED, "Deactivation failed!");
+        public string StrDeactivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.DeactivationFailed, "Deactivation failed!");
 
         /// <summary>
         /// Gets the "Activation failed with the following error:" string
         /// </summary>
-        public string StrActivationFailedFollowingError => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_ACTIVATION_FAILED_ERROR, "Activation failed with the following error:");
+        public string StrActivationFailedFollowingError => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActivationFailedFollowingError, "Activation failed with the following error:");
 
         /// <summary>
         /// Gets the "Deactivation failed with the following error:" string
         /// </summary>
-        public string StrDeactivationFailedFollowingError => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_DEACTIVATION_FAILED_ERROR, "Deactivation failed with the following error:");
+        public string StrDeactivationFailedFollowingError => NavigatorDataContext.Translator.Translate(TranslatableStringIds.DeactivationFailedFollowingError, "Deactivation failed with the following error:");
 
         /// <summary>
         /// Gets the "Warning" string
         /// </summary>
-        public string StrWarning => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_WARNING, "Warning");
+        public string StrWarning => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Warning, "Warning");
 
         /// <summary>
         /// Gets the "Error" string
         /// </summary>
-        public string StrError => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_ERROR, "Error");
+        public string StrError => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Error, "Error");
 
         /// <summary>
         /// Gets the "Active" string
         /// </summary>
-        public string StrActive => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_ACTIVE, "Active");
+        public string StrActive => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Active, "Active");
 
         /// <summary>
         /// Gets the "Standard Licenses" string
         /// </summary>
-        public string StrStandardLicenses => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_STANDARD_LICENSES, "Standard Licenses");
+        public string StrStandardLicenses => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StandardLicenses, "Standard Licenses");
 
         /// <summary>
         /// Gets the "Named User Licenses" string
         /// </summary>
-        public string StrNamedUserLicenses => NavigatorDataContext.Translator.Translate(TranslatableStringIds.STR_NAMED_USER_LICENSES, "Named User Licenses");
+        public string StrNamedUserLicenses => NavigatorDataContext.Translator.Translate(TranslatableStringIds.NamedUserLicenses, "Named User Licenses");
 
         /// <summary>
         /// Gets the header column name that depends on the current list type

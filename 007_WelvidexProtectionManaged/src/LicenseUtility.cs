@@ -110,12 +110,6 @@ namespace Welvidex.Protection.Managed
         private static CryptlexServerStateCs serverState = CryptlexServerStateCs.Unknown;
         private static string authenticatedUser;
 
-        /// <summary>
-        /// Prompt tables by language and prompt id; a prompt with no entry gives the caller's
-        /// fallback. No table ships with this build.
-        /// </summary>
-        private static readonly Dictionary<int, Dictionary<int, string>> prompts = new Dictionary<int, Dictionary<int, string>>();
-
         private static readonly Regex cryptlexKey = new Regex("^[A-Z0-9]{6}(-[A-Z0-9]{6}){5}$", RegexOptions.IgnoreCase);
         private static readonly Regex flexKey = new Regex("^[A-Z0-9]{4}(-[A-Z0-9]{4}){7}$", RegexOptions.IgnoreCase);
 
@@ -165,12 +159,11 @@ namespace Welvidex.Protection.Managed
             instance->language = languageId;
         }
 
+        /// <summary>
+        /// No prompt table ships with this build, so every prompt is the caller's fallback.
+        /// </summary>
         public static string GetPrompt(int languageId, int promptId, string fallback)
         {
-            Dictionary<int, string> table;
-            string prompt;
-            if (prompts.TryGetValue(languageId, out table) && table.TryGetValue(promptId, out prompt))
-                return prompt;
             return fallback;
         }
 

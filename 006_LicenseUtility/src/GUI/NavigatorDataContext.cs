@@ -37,7 +37,7 @@ namespace LicenseUtility.GUI
         {
             get
             {
-                string title = Translator.Translate(TranslatableStringIds.TR_ID_SHELL_TITLE, "License Utility");
+                string title = Translator.Translate(TranslatableStringIds.LicenseUtility, "License Utility");
 
                 {
                     // A page with a null Title leaves just the shell title.

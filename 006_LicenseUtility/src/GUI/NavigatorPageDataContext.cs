@@ -32,21 +32,21 @@ namespace LicenseUtility.GUI
         {
             get
             {
-                return NavigatorDataContext.Translator.Translate(TranslatableStringIds.TR_ID_BACK, "Back");
+                return NavigatorDataContext.Translator.Translate(TranslatableStringIds.Back, "Back");
             }
         }
         public virtual string StrCancel
         {
             get
             {
-                return NavigatorDataContext.Translator.Translate(TranslatableStringIds.TR_ID_CANCEL, "Cancel");
+                return NavigatorDataContext.Translator.Translate(TranslatableStringIds.Cancel, "Cancel");
             }
         }
         public virtual string StrOk
         {
             get
             {
-                return NavigatorDataContext.Translator.Translate(TranslatableStringIds.TR_ID_OK, "Ok");
+                return NavigatorDataContext.Translator.Translate(TranslatableStringIds.Ok, "Ok");
             }
         }
 

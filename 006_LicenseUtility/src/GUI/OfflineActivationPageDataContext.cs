@@ -23,7 +23,7 @@ namespace LicenseUtility.GUI
 
         #region Properties
 
-        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkActivateOffLine, "Offline Activation");
+        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineActivation, "Offline Activation");
         /// <summary>
         /// The value is trimmed before it is stored, so null here would throw, and the Generate
         /// button re-evaluates on every edit.
@@ -51,25 +51,25 @@ namespace LicenseUtility.GUI
 
         #region Strings
 
-        public string StrActivationKey => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkActivationKey, "Activation Key");
-        public string StrSaveLocation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkSaveLocation2, "Save Location");
-        public string StrSerialNumber => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkSerialNumber, "Serial Number");
-        public string StrGenerate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkGenerate, "Generate");
-        public string StrUpload => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkUpload, "Upload");
-        public string StrActivateOffline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkActivateOffLine, "Offline Activation");
-        public string StrActivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkActivationFailed, "Activation failed!");
-        public string StrPleaseBeSureXmlReceivedAsAnswer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkPleaseBeSureXmlReceivedAsAnswer, "Please be sure that the xml file is the one received from WELVIDEX as answer to your offline license request.");
-        public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkResult, "Result");
-        public string StrGenerateOfflineActivationRequest => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkGenerateOfflineActivationRequest, "Generate Offline Activation Request");
-        public string StrEnterLicenseKeyBelow => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkEnterLicenseKeyBelow, "Enter your license key below, then save the activation request file somewhere convenient.");
-        public string StrDownloadYourResponseFile => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkDownloadYourResponseFile, "Download Your Response File");
-        public string StrTransferActivationRequestFile => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkTransferActivationRequestFile, "Transfer your activation request file to a device with internet connection and send it to");
-        public string StrProceedWithActivation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkProceedWithActivation, "Proceed with activation only after you received the email with the activation response file from");
-        public string StrTypicallyHappensWithinMinutes => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkTypicallyHappensWithinMinutes, "Typically, this happens within several minutes.");
-        public string StrReturnHereUpload => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkReturnHereAndUploadResponseFile, "Return Here and Upload Response File");
-        public string StrInputOfflineResponseFileActivate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkInputOffLineResponseFileActivate, "Input the offline response file (from the previous step) in order to activate the product.");
-        public string StrOfflineActivationWarning => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkOfflineActivationWarning, "Should you choose to activate this license offline, you won't be able to return it until this date:");
-        public string StrDoYouWishToActivate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.StrGrsdkDoYouWishToActivate, "Do you wish to activate?");
+        public string StrActivationKey => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActivationKey, "Activation Key");
+        public string StrSaveLocation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SaveLocation, "Save Location");
+        public string StrSerialNumber => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SerialNumber, "Serial Number");
+        public string StrGenerate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Generate, "Generate");
+        public string StrUpload => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Upload, "Upload");
+        public string StrActivateOffline => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineActivation, "Offline Activation");
+        public string StrActivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActivationFailed, "Activation failed!");
+        public string StrPleaseBeSureXmlReceivedAsAnswer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.PleaseBeSureXmlReceivedAsAnswer, "Please be sure that the xml file is the one received from WELVIDEX as answer to your offline license request.");
+        public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Result, "Result");
+        public string StrGenerateOfflineActivationRequest => NavigatorDataContext.Translator.Translate(TranslatableStringIds.GenerateOfflineActivationRequest, "Generate Offline Activation Request");
+        public string StrEnterLicenseKeyBelow => NavigatorDataContext.Translator.Translate(TranslatableStringIds.EnterLicenseKeyBelow, "Enter your license key below, then save the activation request file somewhere convenient.");
+        public string StrDownloadYourResponseFile => NavigatorDataContext.Translator.Translate(TranslatableStringIds.DownloadYourResponseFile, "Download Your Response File");
+        public string StrTransferActivationRequestFile => NavigatorDataContext.Translator.Translate(TranslatableStringIds.TransferActivationRequestFile, "Transfer your activation request file to a device with internet connection and send it to");
+        public string StrProceedWithActivation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ProceedWithActivation, "Proceed with activation only after you received the email with the activation response file from");
+        public string StrTypicallyHappensWithinMinutes => NavigatorDataContext.Translator.Translate(TranslatableStringIds.TypicallyHappensWithinMinutes, "Typically, this happens within several minutes.");
+        public string StrReturnHereUpload => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ReturnHereUpload, "Return Here and Upload Response File");
+        public string StrInputOfflineResponseFileActivate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InputOfflineResponseFileActivate, "Input the offline response file (from the previous step) in order to activate the product.");
+        public string StrOfflineActivationWarning => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineActivationWarning, "Should you choose to activate this license offline, you won't be able to return it until this date:");
+        public string StrDoYouWishToActivate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.DoYouWishToActivate, "Do you wish to activate?");
 
         #endregion
 

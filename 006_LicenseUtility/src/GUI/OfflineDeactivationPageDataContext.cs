@@ -104,7 +104,7 @@ namespace LicenseUtility.GUI
 
         public string StrActivationKey => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActivationKey, "Activation Key");
 
-        public string StrSaveLocation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SaveLocationPath, "Save Location");
+        public string StrSaveLocation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SaveLocation, "Save Location");
 
         public string StrSerialNumber => NavigatorDataContext.Translator.Translate(TranslatableStringIds.SerialNumber, "Serial Number");
 
@@ -112,37 +112,37 @@ namespace LicenseUtility.GUI
 
         public string StrError => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Error, "Error");
 
-        public string StrGetRequestDeactivate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Deactivation_Get_Request_File_and_Deactivate, "Get Request File and Deactivate");
+        public string StrGetRequestDeactivate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.GetRequestFileDeactivate, "Get Request File and Deactivate");
 
-        public string StrGenerateOfflineDeactivationRequest => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Deactivation_Generate_Request_File, "Generate Offline Deactivation Request");
+        public string StrGenerateOfflineDeactivationRequest => NavigatorDataContext.Translator.Translate(TranslatableStringIds.GenerateOfflineDeactivationRequest, "Generate Offline Deactivation Request");
 
-        public string StrDownloadYourResponseFile => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_ResponseFile_Download, "Download Your Response File");
+        public string StrDownloadYourResponseFile => NavigatorDataContext.Translator.Translate(TranslatableStringIds.DownloadYourResponseFile, "Download Your Response File");
 
-        public string StrGenerate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Activation_Generate, "Generate");
+        public string StrGenerate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Generate, "Generate");
 
         public string StrUpload => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Upload, "Upload");
 
-        public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineDeactivation_Result, "Result");
+        public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Result, "Result");
 
-        public string StrReturnHereUpload => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Return_Here_Upload_Response_File, "Return Here and Upload Response File");
+        public string StrReturnHereUpload => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ReturnHereUpload, "Return Here and Upload Response File");
 
-        public string StrTransferDeactivationRequestFile => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Deactivation_Transfer_Request_File_To, "Transfer your deactivation request file to a device with internet connection and send it to");
+        public string StrTransferDeactivationRequestFile => NavigatorDataContext.Translator.Translate(TranslatableStringIds.TransferDeactivationRequestFile, "Transfer your deactivation request file to a device with internet connection and send it to");
 
-        public string StrOfflineDeactivationNoteAnotherMachine => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Deactivation_Note_InfoText, "Note that you will not be able to activate the license on another machine after deactivation if the request file is not sent to the specified email address.");
+        public string StrOfflineDeactivationNoteAnotherMachine => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineDeactivationNoteAnotherMachine, "Note that you will not be able to activate the license on another machine after deactivation if the request file is not sent to the specified email address.");
 
-        public string StrDeactivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Deactivation_Failed, "Deactivation failed!");
+        public string StrDeactivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.DeactivationFailed, "Deactivation failed!");
 
-        public string StrPleaseBeSureXmlReceivedAsAnswer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Upload_WELVIDEX_Xml_Answer, "Please be sure that the xml file is the one received from WELVIDEX as answer to your offline license request.");
+        public string StrPleaseBeSureXmlReceivedAsAnswer => NavigatorDataContext.Translator.Translate(TranslatableStringIds.PleaseBeSureXmlReceivedAsAnswer, "Please be sure that the xml file is the one received from WELVIDEX as answer to your offline license request.");
 
-        public string StrOfflineDeactivationGenerateWarning => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Deactivation_Generate_Warning, "Generating an offline deactivation request will remove the license from this computer. Once you accept, this process is irreversible.");
+        public string StrOfflineDeactivationGenerateWarning => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineDeactivationGenerateWarning, "Generating an offline deactivation request will remove the license from this computer. Once you accept, this process is irreversible.");
 
-        public string StrOfflineDeactivationGenerateContinue => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Deactivation_Generate_ContinueRequest, "Do you want to continue with deactivating the license?");
+        public string StrOfflineDeactivationGenerateContinue => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OfflineDeactivationGenerateContinue, "Do you want to continue with deactivating the license?");
 
-        public string StrInputOfflineResponseFileDeactivate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Deactivation_Input_Response_File_From_Previous_Step, "Input the offline response file (from the previous step) in order to deactivate the product.");
+        public string StrInputOfflineResponseFileDeactivate => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InputOfflineResponseFileDeactivate, "Input the offline response file (from the previous step) in order to deactivate the product.");
 
-        public string StrProceedWithDeactivation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Deactivation_Proceed_With_Deactivation_After_Receiving_Email, "Proceed with deactivation only after you received the email with the activation response file from");
+        public string StrProceedWithDeactivation => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ProceedWithDeactivation, "Proceed with deactivation only after you received the email with the activation response file from");
 
-        public string StrTypicallyHappensWithinMinutes => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Typically_Happens_Within_Minutes, "Typically, this happens within several minutes.");
+        public string StrTypicallyHappensWithinMinutes => NavigatorDataContext.Translator.Translate(TranslatableStringIds.TypicallyHappensWithinMinutes, "Typically, this happens within several minutes.");
 
         public ICommand CancelCommand => this.cancelCommand;
 

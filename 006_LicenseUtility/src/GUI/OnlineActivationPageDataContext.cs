@@ -18,7 +18,7 @@ namespace LicenseUtility.GUI
         string activationKey;
         MVVMCommand activateCommand;
 
-        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OnlineActivate, "Online Activation");
+        public override string Title => NavigatorDataContext.Translator.Translate(TranslatableStringIds.OnlineActivation, "Online Activation");
 
         public override bool IsFullBanner => true;
         
@@ -54,7 +54,7 @@ namespace LicenseUtility.GUI
 
         public string StrActivationFailed => NavigatorDataContext.Translator.Translate(TranslatableStringIds.ActivationFailed, "Activation failed!");
 
-        public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Offline_Activation_Result, "Result");
+        public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Result, "Result");
 
         public string StrNetworkError => NavigatorDataContext.Translator.Translate(TranslatableStringIds.NetworkError, "Failed to connect to the server due to network error.");
 
@@ -144,7 +144,7 @@ namespace LicenseUtility.GUI
                     {
                         if (keyType == ActivationKeyType.CrazyKey)
                         {
-                            error = this.NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidLicense, "Invalid license key");
+                            error = this.NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidLicenseKey, "Invalid license key");
                         }
 
                         MessageBox.Show(StrActivationFailed + Environment.NewLine + error, title, MessageBoxButton.OK, MessageBoxImage.Error);
