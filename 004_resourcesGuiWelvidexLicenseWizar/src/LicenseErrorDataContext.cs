@@ -268,7 +268,7 @@ public class LicenseErrorDataContext : DataContextBase
     /// </summary>
     private void SaveErrors()
 	{
-		System.Windows.Forms.SaveFileDialog dialog = new System.Windows.Forms.SaveFileDialog();
+		using System.Windows.Forms.SaveFileDialog dialog = new System.Windows.Forms.SaveFileDialog();
         dialog.Title = StrSaveErrorsFile;
 		dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 		dialog.Filter = "XML|*.xml";
@@ -307,12 +307,13 @@ public class LicenseErrorDataContext : DataContextBase
 				xError.Attributes.Append(xProductName);
 				xErrors.AppendChild(xError);
 			}
-			// An existing file is overwritten; any failure while building or writing the file is
-			// swallowed without notice.
+			// An existing file is overwritten; a failure while building or writing the file is
+			// shown to the user.
 			doc.Save(dialog.FileName);
 		}
-		catch
+		catch (Exception ex)
 		{
+			System.Windows.Forms.MessageBox.Show(ex.Message, StrSaveErrorsFile, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 		}
 	}
 

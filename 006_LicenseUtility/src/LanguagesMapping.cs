@@ -13,9 +13,9 @@ namespace LicenseUtility
             {
                 case "en":
                     {
-                        // "ENG" is the Windows three-letter name for US English, so other English
+                        // "ENU" is the Windows three-letter name for US English, so other English
                         // cultures get the generic code.
-                        if (CultureInfo.CurrentUICulture.ThreeLetterWindowsLanguageName == "ENG")
+                        if (CultureInfo.CurrentUICulture.ThreeLetterWindowsLanguageName == "ENU")
                             return LanguageCode.eUSEnglish;
                         return LanguageCode.eEnglish;
                     }

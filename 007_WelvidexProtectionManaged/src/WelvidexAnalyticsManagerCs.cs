@@ -29,6 +29,14 @@ namespace Welvidex.Protection.Managed
         {
             if (disposing)
             {
+                // A disposed manager leaves the cache, so the next GetAnalytics for its name builds
+                // a working one.
+                string applicationName = GetApplicationName();
+                if (applicationName != null)
+                {
+                    s_dicManagers.Remove(applicationName);
+                }
+
                 ReleaseManager();
             }
         }
@@ -472,13 +480,12 @@ namespace Welvidex.Protection.Managed
         }
 
         /// <summary>
-        /// The Create methods read the inner manager without a null check, so calling one after
-        /// Dispose throws NullReferenceException. The Post and Send launch wrappers guard against
-        /// this, but the command and measure-time wrappers do not.
+        /// The Create methods return null once the manager has been disposed, so the Post and Send
+        /// wrappers and the trackers then do nothing.
         /// </summary>
         public TelemetryEventCs CreateLaunchAppEvent(string module)
         {
-            LaunchAppTelemetryEventCs result = new LaunchAppTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, module, false, m_language, m_pManager.UMN);
+            LaunchAppTelemetryEventCs result = ((m_pManager != null) ? new LaunchAppTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, module, false, m_language, m_pManager.UMN) : null);
             GC.KeepAlive(this);
             return result;
         }
@@ -501,7 +508,7 @@ namespace Welvidex.Protection.Managed
 
         public TelemetryEventCs CreateStartCommandEvent(string commandName, string module)
         {
-            StartCommandTelemetryEventCs result = new StartCommandTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, commandName, module, m_language, m_pManager.UMN);
+            StartCommandTelemetryEventCs result = ((m_pManager != null) ? new StartCommandTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, commandName, module, m_language, m_pManager.UMN) : null);
             GC.KeepAlive(this);
             return result;
         }
@@ -518,7 +525,7 @@ namespace Welvidex.Protection.Managed
 
         public TelemetryEventCs CreateCommandEvent(string commandName, string module)
         {
-            CommandTelemetryEventCs result = new CommandTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, commandName, module, m_language, m_pManager.UMN);
+            CommandTelemetryEventCs result = ((m_pManager != null) ? new CommandTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, commandName, module, m_language, m_pManager.UMN) : null);
             GC.KeepAlive(this);
             return result;
         }
@@ -535,7 +542,7 @@ namespace Welvidex.Protection.Managed
 
         public TelemetryEventCs CreateStartMeasureTimeEvent(string measureTimeName, string module)
         {
-            StartMeasureTimeTelemetryEventCs result = new StartMeasureTimeTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, measureTimeName, module, m_language, m_pManager.UMN);
+            StartMeasureTimeTelemetryEventCs result = ((m_pManager != null) ? new StartMeasureTimeTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, measureTimeName, module, m_language, m_pManager.UMN) : null);
             GC.KeepAlive(this);
             return result;
         }
@@ -552,7 +559,7 @@ namespace Welvidex.Protection.Managed
 
         public TelemetryEventCs CreateMeasureTimeEvent(string measureTimeName, string module)
         {
-            MeasureTimeTelemetryEventCs result = new MeasureTimeTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, measureTimeName, module, m_language, m_pManager.UMN);
+            MeasureTimeTelemetryEventCs result = ((m_pManager != null) ? new MeasureTimeTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, measureTimeName, module, m_language, m_pManager.UMN) : null);
             GC.KeepAlive(this);
             return result;
         }

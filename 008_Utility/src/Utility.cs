@@ -352,7 +352,7 @@ namespace Utility
                         FileInfo fileInfo = new FileInfo(AppDataPath +
                            "//Autodesk//ApplicationPlugins//PowerPack for Autodesk Plant 3D 2025.bundle//" +
                            "version.txt");
-                        strBuildDate = fileInfo.LastWriteTime.ToShortDateString();
+                        strBuildDate = fileInfo.Exists ? fileInfo.LastWriteTime.ToShortDateString() : string.Empty;
                     }
                     catch
                     {

@@ -18,7 +18,7 @@ namespace LicenseUtility.GUI
         {
             // Opens the link in the system's default handler for the URI and marks the navigation
             // handled, so the hosting frame does not try to navigate itself.
-            Process.Start(e.Uri.AbsoluteUri);
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             e.Handled = true;
         }
     }

@@ -17,7 +17,7 @@ namespace LicenseUtility.GUI
         private void OnHyperlinkRequested(object sender, RequestNavigateEventArgs e)
         {
             // Executes the hyperlink
-            Process.Start(e.Uri.AbsoluteUri);
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             e.Handled = true;
         }
     }

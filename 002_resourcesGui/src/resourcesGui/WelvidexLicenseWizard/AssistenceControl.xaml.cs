@@ -22,7 +22,7 @@ public partial class AssistenceControl : UserControl
     {
         if (e?.Uri != null)
         {
-            Process.Start(e.Uri.ToString());
+            Process.Start(new ProcessStartInfo(e.Uri.ToString()) { UseShellExecute = true });
         }
     }
 }

@@ -30,7 +30,7 @@ public partial class CloseToExpirationWindow : LicenseWizardBaseWindow
     {
         if (e?.Uri != null)
         {
-            Process.Start(e.Uri.ToString());
+            Process.Start(new ProcessStartInfo(e.Uri.ToString()) { UseShellExecute = true });
         }
     }
 }

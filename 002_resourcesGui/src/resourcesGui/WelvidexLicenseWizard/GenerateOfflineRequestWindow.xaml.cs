@@ -33,7 +33,7 @@ public partial class GenerateOfflineRequestWindow : LicenseWizardBaseWindow
     {
         if (e?.Uri != null)
         {
-            Process.Start(e.Uri.ToString());
+            Process.Start(new ProcessStartInfo(e.Uri.ToString()) { UseShellExecute = true });
         }
     }
 }

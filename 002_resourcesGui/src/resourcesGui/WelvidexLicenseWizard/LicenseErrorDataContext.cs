@@ -202,7 +202,7 @@ public class LicenseErrorDataContext : DataContextBase
     {
         // The Windows Forms dialog is used here; it returns OK only when the user confirms a file
         // name.
-        var sfd = new System.Windows.Forms.SaveFileDialog();
+        using var sfd = new System.Windows.Forms.SaveFileDialog();
         sfd.Title = StrSaveErrorsFile;
         sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
         sfd.Filter = "XML|*.xml";
@@ -256,7 +256,10 @@ public class LicenseErrorDataContext : DataContextBase
                     // and no overwrite check is set here.
                     doc.Save(sfd.FileName);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message, StrSaveErrorsFile, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                }
             }
         }
     }

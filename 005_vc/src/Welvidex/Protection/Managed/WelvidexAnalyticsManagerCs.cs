@@ -34,9 +34,9 @@ namespace Welvidex.Protection.Managed
             string telemetryGatewayUrl = string.Empty;
             string apiSecretKeyTelemetry = string.Empty;
 
-            // No gateway or key is passed in, so the non-internal telemetry credentials are always
-            // used. The caller's internalUse flag still reaches the manager.
-            GetTelemetryCredentials(false, ref telemetryGatewayUrl, ref apiSecretKeyTelemetry);
+            // No gateway or key is passed in, so they are looked up for the caller's internalUse
+            // flag, which also reaches the manager.
+            GetTelemetryCredentials(internalUse, ref telemetryGatewayUrl, ref apiSecretKeyTelemetry);
 
             m_pManager = new Welvidex.Analytics.GrTelemetryEventsManager(measurementId, apiSecretKey, telemetryGatewayUrl,
                 apiSecretKeyTelemetry, applicationName, GetApplicationDisplayName(applicationName, languageId, translationsTableName),
@@ -79,7 +79,12 @@ namespace Welvidex.Protection.Managed
                 // Called from IDisposable::Dispose
                 Welvidex.Analytics.GrTelemetryEventsManager pManager = m_pManager;
                 if (pManager != null)
+                {
+                    // A disposed manager leaves the cache, so the next GetAnalytics for its name
+                    // builds a working one.
+                    s_dicManagers.Remove(pManager.ApplicationName);
                     ((System.IDisposable)pManager).Dispose();
+                }
                 // The field is cleared after disposal, so the null checks in the getters and the
                 // Post/Send methods turn later calls into no-ops instead of use-after-dispose
                 // calls.
@@ -491,14 +496,13 @@ namespace Welvidex.Protection.Managed
         }
 
         /// <summary>
-        /// Reads m_pManager directly with no null check. Post/SendLaunchAppEvent check for null
-        /// first, but the Create*Event methods and the command and measure-time Post/Send methods
-        /// below do not.
+        /// Returns null once the manager has been disposed, so the Post/Send methods below and the
+        /// trackers then do nothing.
         /// </summary>
         public TelemetryEventCs CreateLaunchAppEvent(string module)
         {
             string language = m_language;
-            TelemetryEventCs ev = new LaunchAppTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, module, false, language, m_pManager.UMN);
+            TelemetryEventCs ev = (m_pManager != null) ? new LaunchAppTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, module, false, language, m_pManager.UMN) : null;
 
             GC.KeepAlive(this);
 
@@ -521,17 +525,13 @@ namespace Welvidex.Protection.Managed
         public TelemetryEventCs CreateStartCommandEvent(string commandName, string module)
         {
             string language = m_language;
-            TelemetryEventCs ev = new StartCommandTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, commandName, module, language, m_pManager.UMN);
+            TelemetryEventCs ev = (m_pManager != null) ? new StartCommandTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, commandName, module, language, m_pManager.UMN) : null;
 
             GC.KeepAlive(this);
 
             return ev;
         }
 
-        /// <summary>
-        /// No null check is done here, so after Dispose the Create call dereferences a null
-        /// manager.
-        /// </summary>
         public void PostStartCommandEvent(string commandName, string module)
         {
             PostEvent(CreateStartCommandEvent(commandName, module));
@@ -545,7 +545,7 @@ namespace Welvidex.Protection.Managed
         public TelemetryEventCs CreateCommandEvent(string commandName, string module)
         {
             string language = m_language;
-            TelemetryEventCs ev = new CommandTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, commandName, module, language, m_pManager.UMN);
+            TelemetryEventCs ev = (m_pManager != null) ? new CommandTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, commandName, module, language, m_pManager.UMN) : null;
 
             GC.KeepAlive(this);
 
@@ -565,7 +565,7 @@ namespace Welvidex.Protection.Managed
         public TelemetryEventCs CreateStartMeasureTimeEvent(string measureTimeName, string module)
         {
             string language = m_language;
-            TelemetryEventCs ev = new StartMeasureTimeTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, measureTimeName, module, language, m_pManager.UMN);
+            TelemetryEventCs ev = (m_pManager != null) ? new StartMeasureTimeTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, measureTimeName, module, language, m_pManager.UMN) : null;
 
             GC.KeepAlive(this);
 
@@ -585,7 +585,7 @@ namespace Welvidex.Protection.Managed
         public TelemetryEventCs CreateMeasureTimeEvent(string measureTimeName, string module)
         {
             string language = m_language;
-            TelemetryEventCs ev = new MeasureTimeTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, measureTimeName, module, language, m_pManager.UMN);
+            TelemetryEventCs ev = (m_pManager != null) ? new MeasureTimeTelemetryEventCs(m_pManager.ApplicationDisplayName, m_pManager.ApplicationVersion, measureTimeName, module, language, m_pManager.UMN) : null;
 
             GC.KeepAlive(this);
 
@@ -704,8 +704,8 @@ namespace Welvidex.Protection.Managed
 
         /// <summary>
         /// Suppressing finalization is harmless here because the class defines no finalizer.
-        /// Disposed instances stay in s_dicManagers, so GetAnalytics goes on returning them for
-        /// that application name.
+        /// Disposed instances leave s_dicManagers, so GetAnalytics builds a new one for that
+        /// application name.
         /// </summary>
         public void Dispose()
         {
