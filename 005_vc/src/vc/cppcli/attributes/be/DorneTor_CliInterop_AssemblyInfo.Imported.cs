@@ -11,7 +11,7 @@ namespace vc.cppcli.attributes.be
 	internal class CppInlineNamespaceAttribute
 		: Attribute
 	{
-		public CppInlineNamespaceAttribute (string A_0)
+		public CppInlineNamespaceAttribute (string namespaceName)
 		{
 		}
 	}

@@ -4,14 +4,14 @@ using vc.cppcli.attributes.bw;
 namespace vc.cppcli.attributes.bw
 {
 	/// <summary>
-	/// Same contract as the be variant; the name A_0 is never kept, so only the attribute's
+	/// Same contract as the be variant; the namespace name is never kept, so only the attribute's
 	/// presence counts.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Assembly,AllowMultiple = true)]
 	internal class CppInlineNamespaceAttribute
 		: Attribute
 	{
-		public CppInlineNamespaceAttribute (string A_0)
+		public CppInlineNamespaceAttribute (string namespaceName)
 		{
 		}
 	}

@@ -13,7 +13,7 @@ namespace vc.cppcli.attributes.ay {
     internal class CppInlineNamespaceAttribute
         : Attribute
     {
-        public CppInlineNamespaceAttribute(string A_0)
+        public CppInlineNamespaceAttribute(string namespaceName)
         {
         }
     }
@@ -50,13 +50,13 @@ namespace Welvidex.Protection.Native {
         public unsafe ProductsXmlLoaderCs(WelvidexApplicationProductManager* pProductsManager)
         {
             m_pProductsManager = pProductsManager;
-            Thread currentThread = new Thread(new ThreadStart(LoadXML));
+            Thread thread = new Thread(new ThreadStart(LoadXML));
             // Apartment state must be set before Start; setting it afterwards throws.
-            currentThread.SetApartmentState(ApartmentState.STA);
-            currentThread.Start();
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
             // Blocks the caller until LoadXML returns, so the manager is fully loaded once
             // construction completes.
-            currentThread.Join();
+            thread.Join();
             GC.KeepAlive(this);
         }
 

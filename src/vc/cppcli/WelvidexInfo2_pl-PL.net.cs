@@ -16,7 +16,7 @@ namespace vc.cppcli.attributes.bl {
     internal class CppInlineNamespaceAttribute
         : Attribute
     {
-        public CppInlineNamespaceAttribute(string A_0)
+        public CppInlineNamespaceAttribute(string namespaceName)
         {
         }
     }
