@@ -6,17 +6,17 @@ namespace Welvidex.Protection.Managed {
         public bool active;
         public bool fetched;
         public CloudFloatingLicenseDataCs() {
-            // The flag is set only after every field is assigned, so Dispose(true) runs only when
+            // constructed is set only after every field is assigned, so Dispose(true) runs only when
             // an exception escapes the constructor.
-            bool flag = false;
+            bool constructed = false;
             try {
                 this.enabled = true;
                 this.active = false;
                 this.fetched = true;
-                flag = true;
+                constructed = true;
             }
             finally {
-                if (!flag) {
+                if (!constructed) {
                     this.Dispose(true);
                 }
             }
@@ -27,23 +27,23 @@ internal class XmlHandlerCs {
     private unsafe global::IXMLData* m_pData;
     public unsafe XmlHandlerCs(global::IXMLData* pData, global::XmlHandlerCs.Mode mode) {
         this.m_pData = pData;
-        System.Threading.Thread a;
-        System.Threading.ThreadStart b = null;
+        System.Threading.Thread thread;
+        System.Threading.ThreadStart threadStart = null;
         if (mode == XmlHandlerCs.Mode.Load) {
-            b = new System.Threading.ThreadStart(this.LoadXML);
+            threadStart = new System.Threading.ThreadStart(this.LoadXML);
         } else if (mode == XmlHandlerCs.Mode.Save) {
-            b = new System.Threading.ThreadStart(this.SaveXML);
+            threadStart = new System.Threading.ThreadStart(this.SaveXML);
         }
-        if (b != null) {
-            a = new System.Threading.Thread(b);
-            a.IsBackground = true;
+        if (threadStart != null) {
+            thread = new System.Threading.Thread(threadStart);
+            thread.IsBackground = true;
             // The worker gets an STA apartment whatever apartment the calling thread has.
-            a.SetApartmentState(System.Threading.ApartmentState.STA);
-            a.Start();
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
             // Join blocks the constructor until the load or save finishes, so the native data is
             // complete once the object is built. An unknown mode starts no thread and returns at
             // once.
-            a.Join();
+            thread.Join();
         }
         // Keeps the handler reachable until the worker has finished using m_pData.
         global::System.GC.KeepAlive(this);
