@@ -10,19 +10,19 @@ public class CloudFloatingLicenseDataCs : CryptlexLicenseDataCs
 
 	public CloudFloatingLicenseDataCs()
 	{
-		bool flag = false;
+		bool constructed = false;
 		try
 		{
 			enabled = true;
 			active = false;
 			fetched = true;
-			flag = true;
+			constructed = true;
 		}
 		finally
 		{
 			// If construction fails part way, the base data is disposed so the half-built object
 			// holds nothing.
-			if (!flag)
+			if (!constructed)
 			{
 				base.Dispose(true);
 			}

@@ -24,8 +24,7 @@ namespace DalvoVex
                     protectedData.Add(Convert.ToChar(data[i]));
                 }
 
-                string result = new string(protectedData.ToArray());
-                return result;
+                return new string(protectedData.ToArray());
             } catch (CryptographicException) {
                 return null;
             }
@@ -48,8 +47,7 @@ namespace DalvoVex
                     unprotectedData.Add(Convert.ToChar(data[i]));
                 }
 
-                string result = new string(unprotectedData.ToArray());
-                return result;
+                return new string(unprotectedData.ToArray());
             } catch (CryptographicException) {
                 return null;
             }

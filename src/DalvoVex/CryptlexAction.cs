@@ -1,5 +1,3 @@
-using DalvoVex;
-
 namespace DalvoVex
 {
     /// <summary>
