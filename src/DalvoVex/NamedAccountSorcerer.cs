@@ -156,8 +156,7 @@ namespace DalvoVex
                         if (response.IsSuccessStatusCode)
                         {
                             var json = await response.Content.ReadAsStringAsync();
-                            var result = JsonConvert.DeserializeObject<TimingResponse>(json);
-                            return result;
+                            return JsonConvert.DeserializeObject<TimingResponse>(json);
                         }
                         else
                         {
@@ -234,8 +233,7 @@ namespace DalvoVex
                         if (response.IsSuccessStatusCode)
                         {
                             var resultJson = await response.Content.ReadAsStringAsync();
-                            var result = JsonConvert.DeserializeObject<Response>(resultJson);
-                            return result;
+                            return JsonConvert.DeserializeObject<Response>(resultJson);
                         }
                         else
                         {
@@ -324,8 +322,7 @@ namespace DalvoVex
                         if (response.IsSuccessStatusCode)
                         {
                             var json = await response.Content.ReadAsStringAsync();
-                            var result = JsonConvert.DeserializeObject<MaxNumberOfDevicesResponse>(json);
-                            return result;
+                            return JsonConvert.DeserializeObject<MaxNumberOfDevicesResponse>(json);
                         }
                         else
                         {
@@ -370,8 +367,7 @@ namespace DalvoVex
                         if (response.IsSuccessStatusCode)
                         {
                             var json = await response.Content.ReadAsStringAsync();
-                            var result = JsonConvert.DeserializeObject<FlushDevicesResponse>(json);
-                            return result;
+                            return JsonConvert.DeserializeObject<FlushDevicesResponse>(json);
                         }
                         else
                         {
@@ -405,8 +401,7 @@ namespace DalvoVex
                         if (response is not null && response.IsSuccessStatusCode)
                         {
                             var resultJson = await response.Content.ReadAsStringAsync();
-                            var result = JsonConvert.DeserializeObject<Response>(resultJson);
-                            return result;
+                            return JsonConvert.DeserializeObject<Response>(resultJson);
                         }
                         else
                         {
@@ -567,8 +562,7 @@ namespace DalvoVex
                 commonProgramFilesPath = commonProgramFilesPath.Replace("Program Files", string.Empty);
             }
 
-            string fullPath = Path.Combine(commonProgramFilesPath, "Welvidex", exeName, exeName);
-            return fullPath;
+            return Path.Combine(commonProgramFilesPath, "Welvidex", exeName, exeName);
         }
 
         private static bool IsWatcherRunning()
