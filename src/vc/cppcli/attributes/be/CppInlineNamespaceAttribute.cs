@@ -1,11 +1,10 @@
 using System;
-using vc.cppcli.attributes.bw;
 
-namespace vc.cppcli.attributes.bw
+namespace vc.cppcli.attributes.be
 {
 	/// <summary>
-	/// Same contract as the be variant; the namespace name is never kept, so only the attribute's
-	/// presence counts.
+	/// AllowMultiple lets one assembly carry several instances, one per inline namespace; the
+	/// constructor stores nothing.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Assembly,AllowMultiple = true)]
 	internal class CppInlineNamespaceAttribute

@@ -1,11 +1,10 @@
 using System;
-using vc.cppcli.attributes.be;
 
-namespace vc.cppcli.attributes.be
+namespace vc.cppcli.attributes.bw
 {
 	/// <summary>
-	/// AllowMultiple lets one assembly carry several instances, one per inline namespace; the
-	/// constructor stores nothing.
+	/// Same contract as the be variant; the namespace name is never kept, so only the attribute's
+	/// presence counts.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Assembly,AllowMultiple = true)]
 	internal class CppInlineNamespaceAttribute

@@ -404,24 +404,20 @@ internal partial class Module1
 				{
 					return false;
 				}
-				string text;
 				XmlNode namedItem;
 				if (xmlNode.Attributes != null)
 				{
-					XmlAttributeCollection attributes = xmlNode.Attributes;
-					text = "Version";
-					namedItem = attributes.GetNamedItem(text);
+					namedItem = xmlNode.Attributes.GetNamedItem("Version");
 				}
 				else
 				{
 					namedItem = null;
 				}
-				XmlNode xmlNode2 = namedItem;
-				if (xmlNode2 != null && xmlNode2.Value != null)
+				if (namedItem != null && namedItem.Value != null)
 				{
 					// On parse failure TryParse sets version back to 0 and the method falls
 					// through to return false.
-					if (int.TryParse(xmlNode2.Value, out version))
+					if (int.TryParse(namedItem.Value, out version))
 					{
 						return true;
 					}
@@ -1088,7 +1084,7 @@ internal partial class Module1
 		if (lne == null)
 		{
 			NalpeironLicenseUtilityManager* ptr = (NalpeironLicenseUtilityManager*)@new(56uL);
-			bool flag = false;
+			bool constructed = false;
 			NalpeironLicenseUtilityManager* result;
 			try
 			{
@@ -1102,11 +1098,11 @@ internal partial class Module1
 				}
 				// Set only after construction completes, so the finally block frees the 56-byte
 				// block only when wla threw.
-				flag = true;
+				constructed = true;
 			}
 			finally
 			{
-				if (!flag)
+				if (!constructed)
 				{
 					delete(ptr, 56uL);
 				}

@@ -123,7 +123,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool xyv(bkj* self, bkj* _Right)
     {
-        return (byte)(((byte)((*(long*)self == *(long*)_Right) ? 1 : 0) == 0) ? 1 : 0) != 0;
+        return *(long*)self != *(long*)_Right;
     }
 
     internal static unsafe bkh* xyw(bkk* self, bkh* result, ev* _Keyval)
@@ -157,7 +157,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool xzc(bkm* self, bkm* _Right)
     {
-        return (byte)(((byte)((*(long*)self == *(long*)_Right) ? 1 : 0) == 0) ? 1 : 0) != 0;
+        return *(long*)self != *(long*)_Right;
     }
 
     internal static unsafe bkm* xzd(bkm* self)
@@ -279,7 +279,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool yai(bkj* self, bkj* _Right)
     {
-        return (byte)((*(long*)self == *(long*)_Right) ? 1 : 0) != 0;
+        return *(long*)self == *(long*)_Right;
     }
 
     internal static unsafe bko* yaj(bkk* self)
@@ -306,7 +306,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool yap(bkm* self, bkm* _Right)
     {
-        return (byte)((*(long*)self == *(long*)_Right) ? 1 : 0) != 0;
+        return *(long*)self == *(long*)_Right;
     }
 
     internal static unsafe arr* yaq(bkm* self)
@@ -792,7 +792,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ygu(blt* self, blt* _Right)
     {
-        return (byte)((*(long*)self == *(long*)_Right) ? 1 : 0) != 0;
+        return *(long*)self == *(long*)_Right;
     }
 
     internal static unsafe blr* ygv(blu* self, blr* result, jx* _Keyval)
@@ -826,13 +826,13 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool yhc(blq* self, blq* _Right)
     {
-        return (byte)(((byte)((*(long*)self == *(long*)_Right) ? 1 : 0) == 0) ? 1 : 0) != 0;
+        return *(long*)self != *(long*)_Right;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool yhd(blq* self, blq* _Right)
     {
-        return (byte)((*(long*)self == *(long*)_Right) ? 1 : 0) != 0;
+        return *(long*)self == *(long*)_Right;
     }
 
     internal static unsafe blx* yhe(blq* self)
@@ -865,13 +865,13 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool yhr(bmb* self, bmb* _Right)
     {
-        return (byte)(((byte)((*(long*)self == *(long*)_Right) ? 1 : 0) == 0) ? 1 : 0) != 0;
+        return *(long*)self != *(long*)_Right;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool yhs(bmb* self, bmb* _Right)
     {
-        return (byte)((*(long*)self == *(long*)_Right) ? 1 : 0) != 0;
+        return *(long*)self == *(long*)_Right;
     }
 
     internal static unsafe bma* yht(bmb* self)
@@ -920,7 +920,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool yib(jx* str1, char* psz2)
     {
-        return ((byte)((yju(str1, psz2) != 0) ? 1 : 0) != 0) ? true : false;
+        return yju(str1, psz2) != 0;
     }
 
     /// <summary>
@@ -929,7 +929,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool yic(jx* str1, char* psz2)
     {
-        return (byte)((yju(str1, psz2) == 0) ? 1 : 0) != 0;
+        return yju(str1, psz2) == 0;
     }
 
     internal static unsafe blr* yie(blr* self, bmd* _Pnode, bme* _Plist)
