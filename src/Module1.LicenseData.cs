@@ -1084,7 +1084,7 @@ internal partial class Module1
 		if (lne == null)
 		{
 			NalpeironLicenseUtilityManager* ptr = (NalpeironLicenseUtilityManager*)@new(56uL);
-			bool constructed = false;
+			bool ctorSucceeded = false;
 			NalpeironLicenseUtilityManager* result;
 			try
 			{
@@ -1098,11 +1098,11 @@ internal partial class Module1
 				}
 				// Set only after construction completes, so the finally block frees the 56-byte
 				// block only when wla threw.
-				constructed = true;
+				ctorSucceeded = true;
 			}
 			finally
 			{
-				if (!constructed)
+				if (!ctorSucceeded)
 				{
 					delete(ptr, 56uL);
 				}

@@ -6,17 +6,17 @@ namespace Welvidex.Protection.Managed {
         public bool active;
         public bool fetched;
         public CloudFloatingLicenseDataCs() {
-            // constructed is set only after every field is assigned, so Dispose(true) runs only when
+            // ctorSucceeded is set only after every field is assigned, so Dispose(true) runs only when
             // an exception escapes the constructor.
-            bool constructed = false;
+            bool ctorSucceeded = false;
             try {
                 this.enabled = true;
                 this.active = false;
                 this.fetched = true;
-                constructed = true;
+                ctorSucceeded = true;
             }
             finally {
-                if (!constructed) {
+                if (!ctorSucceeded) {
                     this.Dispose(true);
                 }
             }

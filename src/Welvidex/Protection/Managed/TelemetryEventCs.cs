@@ -47,7 +47,7 @@ namespace Welvidex.Protection.Managed
         /// </summary>
         internal virtual void SetParameter(string key, string value)
         {
-            if (!(key == null) && !(value == null))
+            if (key != null && value != null)
             {
                 if (parameters.ContainsKey(key))
                 {
@@ -68,10 +68,9 @@ namespace Welvidex.Protection.Managed
 
         public virtual bool GetParameter(string key, ref string value)
         {
-            if (!(key == null) && parameters.ContainsKey(key))
+            if (key != null && parameters.ContainsKey(key))
             {
-                Dictionary<string, string> dictionary = parameters;
-                value = dictionary[key];
+                value = parameters[key];
                 GC.KeepAlive(this);
                 return true;
             }
@@ -87,18 +86,18 @@ namespace Welvidex.Protection.Managed
         /// </summary>
         public virtual bool GetEngagementTime(ref DateTime date)
         {
-            int num;
+            bool parsed;
             if (engagementTime != null && DateTime.TryParse(engagementTime, out date))
             {
-                num = 1;
+                parsed = true;
             }
             else
             {
-                num = 0;
+                parsed = false;
             }
 
             GC.KeepAlive(this);
-            return (byte)num != 0;
+            return parsed;
         }
 
         public virtual void SetEngagementTime(DateTime date)
@@ -106,10 +105,9 @@ namespace Welvidex.Protection.Managed
             // Text is kept in addition to the parameter so that GetEngagementTime works even when
             // the parameters dictionary is null.
             engagementTime = date.ToString("yyyy-MM-dd HH:mm:ss.fff");
-            Dictionary<string, string> dictionary = parameters;
-            if (dictionary != null)
+            if (parameters != null)
             {
-                if (dictionary.ContainsKey("engagement_time"))
+                if (parameters.ContainsKey("engagement_time"))
                 {
                     parameters["engagement_time"] = engagementTime;
                 }
@@ -181,18 +179,18 @@ namespace Welvidex.Protection.Managed
         /// </summary>
         public static string FormatEventName(EventTypeCs eventType, CmdEventNamingModeCs namingMode, string commandName, string module)
         {
-            string text = "run_cmd";
+            string prefix = "run_cmd";
             if (eventType == EventTypeCs.MeasureTime)
             {
-                text = "measure_time";
+                prefix = "measure_time";
             }
 
             return namingMode switch
             {
-                CmdEventNamingModeCs.eIncludeCommandName => text + (string.IsNullOrWhiteSpace(commandName) ? "" : ("_" + commandName)),
-                CmdEventNamingModeCs.eIncludeModule => text + (string.IsNullOrWhiteSpace(module) ? "" : ("_" + module)),
-                CmdEventNamingModeCs.eIncludeCommandNameAndModule => text + (string.IsNullOrWhiteSpace(commandName) ? "" : ("_" + commandName)) + (string.IsNullOrWhiteSpace(module) ? "" : ("_" + module)),
-                _ => text,
+                CmdEventNamingModeCs.eIncludeCommandName => prefix + (string.IsNullOrWhiteSpace(commandName) ? "" : ("_" + commandName)),
+                CmdEventNamingModeCs.eIncludeModule => prefix + (string.IsNullOrWhiteSpace(module) ? "" : ("_" + module)),
+                CmdEventNamingModeCs.eIncludeCommandNameAndModule => prefix + (string.IsNullOrWhiteSpace(commandName) ? "" : ("_" + commandName)) + (string.IsNullOrWhiteSpace(module) ? "" : ("_" + module)),
+                _ => prefix,
             };
         }
 

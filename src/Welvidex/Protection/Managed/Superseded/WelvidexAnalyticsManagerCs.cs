@@ -78,10 +78,8 @@ namespace Welvidex.Protection.Managed
             m_languageId = 0;
             m_translationsTableName = string.Empty;
 
-            string measurementId = null;
-            string apiSecretKey = null;
-            measurementId = string.Empty;
-            apiSecretKey = string.Empty;
+            string measurementId = string.Empty;
+            string apiSecretKey = string.Empty;
             // Both strings start empty so the by-reference call has a non-null value to overwrite.
             GetGA4Credentials(false, ref measurementId, ref apiSecretKey);
             m_pManager = new GrGoogleAnalyticsManager(measurementId, apiSecretKey, applicationName, GetApplicationDisplayName(applicationName, languageId, translationsTableName), applicationVersion, false, ComputeUMN());
@@ -115,7 +113,6 @@ namespace Welvidex.Protection.Managed
             WelvidexAnalyticsManagerCs pManager = null;
             if (!string.IsNullOrWhiteSpace(measurementId) && !string.IsNullOrWhiteSpace(applicationName))
             {
-                pManager = null;
                 if (s_dicManagers.TryGetValue(applicationName, out pManager))
                 {
                     return pManager;
@@ -145,7 +142,6 @@ namespace Welvidex.Protection.Managed
                 return null;
             }
 
-            pManager = null;
             if (s_dicManagers.TryGetValue(applicationName, out pManager))
             {
                 return pManager;

@@ -77,8 +77,7 @@ namespace Welvidex.Protection.Managed
 
         public override bool IsOngoingEvent(ref string command)
         {
-            string value = null;
-            value = string.Empty;
+            string value = string.Empty;
             GetParameter("cmd_name", ref value);
             // Builds the key that matches this start event to its CommandTelemetryEventCs end;
             // both use the same naming mode so the keys compare equal. If "cmd_name" is missing
@@ -98,8 +97,7 @@ namespace Welvidex.Protection.Managed
 
         public override bool IsEndEvent(ref string command)
         {
-            string value = null;
-            value = string.Empty;
+            string value = string.Empty;
             GetParameter("cmd_name", ref value);
             // Must produce the same key as StartCommandTelemetryEventCs.IsOngoingEvent for the
             // same command and module.
@@ -118,8 +116,7 @@ namespace Welvidex.Protection.Managed
 
         public override bool IsOngoingEvent(ref string measureTimeName)
         {
-            string value = null;
-            value = string.Empty;
+            string value = string.Empty;
             GetParameter("measure_time_name", ref value);
             // The measure_time prefix keeps these keys apart from command keys, even when a
             // command and a measurement share a name and module.
@@ -138,8 +135,7 @@ namespace Welvidex.Protection.Managed
 
         public override bool IsEndEvent(ref string measureTimeName)
         {
-            string value = null;
-            value = string.Empty;
+            string value = string.Empty;
             GetParameter("measure_time_name", ref value);
             // Must match StartMeasureTimeTelemetryEventCs.IsOngoingEvent so the duration can be
             // paired.

@@ -10,19 +10,19 @@ public class CloudFloatingLicenseDataCs : CryptlexLicenseDataCs
 
 	public CloudFloatingLicenseDataCs()
 	{
-		bool constructed = false;
+		bool ctorSucceeded = false;
 		try
 		{
 			enabled = true;
 			active = false;
 			fetched = true;
-			constructed = true;
+			ctorSucceeded = true;
 		}
 		finally
 		{
 			// If construction fails part way, the base data is disposed so the half-built object
 			// holds nothing.
-			if (!constructed)
+			if (!ctorSucceeded)
 			{
 				base.Dispose(true);
 			}

@@ -51,8 +51,8 @@ namespace Welvidex.Protection.Managed
             string underscoreChar = "_";
 
             string welvidexDirectoryName = "Welvidex";
-            string tempPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            folderLocationPath = Path.Combine(Path.Combine(tempPath, welvidexDirectoryName), "Licensing");
+            string localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            folderLocationPath = Path.Combine(Path.Combine(localAppDataPath, welvidexDirectoryName), "Licensing");
             if (!Directory.Exists(folderLocationPath))
             {
                 Directory.CreateDirectory(folderLocationPath);
@@ -242,21 +242,21 @@ namespace Welvidex.Protection.Managed
         {
             try
             {
-                string localAppDataPath;
                 string welvidexFolderPath;
+                string licensingFolderPath;
                 string logsFolderPath;
 
                 string welvidexDirectoryName = "Welvidex";
-                string tempPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                string localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 
-                localAppDataPath = Path.Combine(tempPath, welvidexDirectoryName);
-                welvidexFolderPath = Path.Combine(localAppDataPath, "Licensing");
-                if (!Directory.Exists(welvidexFolderPath))
+                welvidexFolderPath = Path.Combine(localAppDataPath, welvidexDirectoryName);
+                licensingFolderPath = Path.Combine(welvidexFolderPath, "Licensing");
+                if (!Directory.Exists(licensingFolderPath))
                 {
                     return;
                 }
 
-                logsFolderPath = Path.Combine(welvidexFolderPath, "Logs");
+                logsFolderPath = Path.Combine(licensingFolderPath, "Logs");
                 if (!Directory.Exists(logsFolderPath))
                 {
                     return;
@@ -264,8 +264,7 @@ namespace Welvidex.Protection.Managed
 
                 string[] files = Directory.GetFiles(logsFolderPath, "*.log", SearchOption.TopDirectoryOnly);
 
-                DateTime dt = DateTime.Now.AddMonths(-maxAllowedMonths);
-                DateTime minimumDate = dt;
+                DateTime minimumDate = DateTime.Now.AddMonths(-maxAllowedMonths);
                 foreach (string filePath in files)
                 {
                     FileInfo file = new FileInfo(filePath);
