@@ -109,7 +109,7 @@ public class LicenseBaseWindow : Window
     bool TrySetOwner()
     {
         var currentProcess = System.Diagnostics.Process.GetCurrentProcess();
-        if ( currentProcess != null && currentProcess != null ) {
+        if ( currentProcess != null ) {
             nint parentHandle = currentProcess.MainWindowHandle;
             if ( parentHandle != IntPtr.Zero && IsWindowInTaskBar( parentHandle ) ) {
                 new System.Windows.Interop.WindowInteropHelper(this).Owner = parentHandle;
