@@ -529,19 +529,19 @@ public class LicenseWizardData : DataContextBase
 	{
 		// Falls back to the embedded bitmap when the path is empty or the custom image fails to
 		// load. Any load error is swallowed on purpose.
-		bool flag = true;
+		bool useDefault = true;
 		if (!string.IsNullOrEmpty(customImagePath))
 		{
 		try
 		{
 			customImage = new BitmapImage(new Uri(customImagePath));
-			flag = false;
+			useDefault = false;
 		}
 		catch
 		{
 		}
 		}
-		if (flag)
+		if (useDefault)
 		{
 		customImage = new BitmapImage(new Uri("pack://application:,,,/resourcesGui;component/WelvidexLicenseWizard/Images/UniverWelvidex.bmp"));
 		}
@@ -843,12 +843,12 @@ public class LicenseWizardData : DataContextBase
 		activationErrorId = CryptlexActivationErrorIds.LA_OK;
 		// The error id is handed in as an int and written back by reference, then cast back to the
 		// enum only on failure.
-		int num = (int)activationErrorId;
-		Activated = (OfflineActivation ? (licenseManager?.ActivateLicenseOffline(responseFilePath, ref activationErrorMessage, ref num) ?? false) : (licenseManager?.ActivateLicenseOnline(activationKey, serialNumber, ref activationErrorMessage, ref num) ?? false));
+		int errorId = (int)activationErrorId;
+		Activated = (OfflineActivation ? (licenseManager?.ActivateLicenseOffline(responseFilePath, ref activationErrorMessage, ref errorId) ?? false) : (licenseManager?.ActivateLicenseOnline(activationKey, serialNumber, ref activationErrorMessage, ref errorId) ?? false));
 		if (!Activated)
 		{
 			// On success the id stays LA_OK.
-			activationErrorId = (CryptlexActivationErrorIds)num;
+			activationErrorId = (CryptlexActivationErrorIds)errorId;
 		}
 		FirePropertiesChanged(new string[3]
 		{
@@ -884,16 +884,16 @@ public class LicenseWizardData : DataContextBase
 		saveFileDialog.CheckFileExists = false;
 		saveFileDialog.CheckPathExists = true;
 		saveFileDialog.AddExtension = true;
-		bool flag = false;
+		bool result = false;
 		if (saveFileDialog.ShowDialog() == DialogResult.OK)
 		{
 		RequestFilePath = saveFileDialog.FileName;
 		// With no manager, or when the dialog is cancelled, the result is false and the failure
 		// message still shows.
-		flag = (licenseManager?.GenerateRequestFileForOfflineActivation(activationKey, serialNumber, requestFilePath) ?? false);
+		result = (licenseManager?.GenerateRequestFileForOfflineActivation(activationKey, serialNumber, requestFilePath) ?? false);
 		}
-		System.Windows.Forms.MessageBox.Show(flag ? LicenseGUIManager.Translate(licenseManager, TranslatableStringIds.RequestFileGeneratedOk, "The request file for offline activation was generated successfully.") : LicenseGUIManager.Translate(licenseManager, TranslatableStringIds.RequestFileNotGenerated, "Failed to generate request file for offline activation."));
-		return flag;
+		System.Windows.Forms.MessageBox.Show(result ? LicenseGUIManager.Translate(licenseManager, TranslatableStringIds.RequestFileGeneratedOk, "The request file for offline activation was generated successfully.") : LicenseGUIManager.Translate(licenseManager, TranslatableStringIds.RequestFileNotGenerated, "Failed to generate request file for offline activation."));
+		return result;
 	}
 
 	private bool LoadResponseForOfflineActivation()
