@@ -191,17 +191,17 @@ namespace LicenseUtility.GUI
             productName = GetProductDisplayName(licenseData);
             serialNumber = licenseData.serialNumber;
             activationKey = licenseData.key;
-            int ldays = licenseData.GetDaysLeft();
+            int days = licenseData.GetDaysLeft();
             // A Cryptlex license whose days left equal the manager's lifetime value has no real
             // end date, so both columns show the translated "Lifetime" text instead of a number
             // and a date.
-            if (licenseData.IsCryptlex() && ldays == Welvidex.Protection.Managed.CryptlexLicenseUtilityManagerCs.GetLifetimeDaysLeft())
+            if (licenseData.IsCryptlex() && days == Welvidex.Protection.Managed.CryptlexLicenseUtilityManagerCs.GetLifetimeDaysLeft())
             {
                 daysLeft = expirationDate = translator.Translate(TranslatableStringIds.Lifetime, "Lifetime");
             }
             else
             {
-                daysLeft = ldays.ToString();
+                daysLeft = days.ToString();
                 expirationDate = licenseData.GetExpirationDate();
                 // When the date text does not parse it is kept as given; otherwise it is
                 // reformatted, e.g. 2025-03-07 becomes "07-Mar-2025" under an English culture.

@@ -64,7 +64,7 @@ namespace LicenseUtility.GUI
         public string StrResult => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Result, "Result");
         public string StrInvalidIp => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidIp, "Invalid IP address");
         public string StrInvalidPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidPort, "Invalid Port number");
-        public string StrInvaliIpAndPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidIpAndPort, "Invalid IP address and Port number");
+        public string StrInvalidIpAndPort => NavigatorDataContext.Translator.Translate(TranslatableStringIds.InvalidIpAndPort, "Invalid IP address and Port number");
         public string StrIpWarningTitle => NavigatorDataContext.Translator.Translate(TranslatableStringIds.Warning, "Warning");
         public ICommand ConnectCommand => connectCommand;
         public ICommand CancelCommand => new MVVMCommand((parameter) => NavigatorDataContext.GoBack());
@@ -113,7 +113,7 @@ namespace LicenseUtility.GUI
                         title = StrIpWarningTitle;
                         // Picks the warning that names each invalid field.
                         if (!this.IsValidIp() && !this.IsValidPortNumber())
-                            MessageBox.Show(StrInvaliIpAndPort, title, MessageBoxButton.OK, MessageBoxImage.Warning);
+                            MessageBox.Show(StrInvalidIpAndPort, title, MessageBoxButton.OK, MessageBoxImage.Warning);
                         else if (!this.IsValidIp())
                             MessageBox.Show(StrInvalidIp, title, MessageBoxButton.OK, MessageBoxImage.Warning);
                         else
