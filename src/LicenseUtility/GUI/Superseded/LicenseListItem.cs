@@ -42,12 +42,10 @@ namespace LicenseUtility.GUI
             serialNumber = licenseData.serialNumber;
             activationKey = licenseData.key;
 
-            // The days-left value is truncated to an int before it is compared with the lifetime
-            // marker and before it is displayed.
-            int divisor = (int)licenseData.GetDaysLeft();
+            int days = licenseData.GetDaysLeft();
             // Only Cryptlex licences are checked against the lifetime marker; a Flex licence with
             // the same day count still shows the number.
-            if (licenseData.IsCryptlex() && divisor == CryptlexLicenseUtilityManagerCs.GetLifetimeDaysLeft())
+            if (licenseData.IsCryptlex() && days == CryptlexLicenseUtilityManagerCs.GetLifetimeDaysLeft())
             {
                 // A lifetime licence shows the same translated text in both the days-left and the
                 // expiry columns.
@@ -55,7 +53,7 @@ namespace LicenseUtility.GUI
             }
             else
             {
-                daysLeft = divisor.ToString();
+                daysLeft = days.ToString();
                 expirationDate = licenseData.GetExpirationDate();
                 // If the date string does not parse, the raw value from the licence is shown
                 // unchanged.
